@@ -281,6 +281,8 @@ public class GameManager : MonoBehaviour
 
                 mainSprite.sprite = null;
                 mainSprite.enabled = false;
+                mainSpriteR.sprite = null;
+                mainSpriteR.enabled = false;
 
                 testoNpc.text = string.Empty;
                 testoPlayer.text = string.Empty;

@@ -2,6 +2,7 @@
 // "main", then drives only the mouse and frames.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -168,6 +169,16 @@ public class GameTests
         Frames(2.1);
         Assert.Same(gm.personaggi[1], gm.mainSprite.sprite);
         Assert.False(gm.mainSpriteR.enabled);
+    }
+
+    [Fact]
+    public void StopLeavesNoPortraitOnScreen()
+    {
+        Frames(1.1);
+        Answer();
+        Frames(4.2);
+        Image[] portraits = { gm.leftSprite, gm.rightSprite, gm.mainSprite, gm.mainSpriteR };
+        Assert.DoesNotContain(portraits, p => p.enabled || p.sprite != null);
     }
 
     [Fact]

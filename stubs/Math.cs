@@ -40,7 +40,6 @@ public struct Vector3
     }
 
     public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-    public static Vector3 up { get { return new Vector3(0, 1, 0); } }
     public Vector3 normalized { get { return From(N.Vector3.Normalize(ToN())); } }
 
     public static float Distance(Vector3 a, Vector3 b)

@@ -32,7 +32,7 @@ public class SmoothLookAt : MonoBehaviour
             else {
                 // Aligns the object's back axis, not its forward, with the direction to the
                 // target.
-                _myTransform.rotation = Quaternion.FromToRotation(-Vector3.forward, (new Vector3(target.position.x, target.position.y, target.position.z) - _myTransform.position).normalized);
+                _myTransform.rotation = Quaternion.FromToRotation(-Vector3.forward, (target.position - _myTransform.position).normalized);
                 float dist = Vector3.Distance(target.position, _myTransform.position);
                 // alpha eases toward 0 within minDistance and toward 1 beyond it; it is only
                 // computed here.
